@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class UITitlePanel : MonoBehaviour, I_UIPanel
+{
+	void I_UIPanel.open ()
+	{
+		gameObject.SetActive (true);
+	}
+
+	void I_UIPanel.close ()
+	{
+		gameObject.SetActive (false);
+	}
+
+	void I_UIPanel.initData ()
+	{
+	}
+
+	GameObject I_UIPanel.content {
+		get { return gameObject; }
+	}
+
+	// The scene keeps one alert layer above all panels.
+	public void alert (string info)
+	{
+		UIMgr.instance.gameMain.alert (info);
+	}
+
+	// The saved run of this mode when it is alive, else a new run.
+	public void startGame (int mode)
+	{
+		GData.gameMode = (UIGameMain.eGameMode)mode;
+		PlayerData saved = PlayerData.load ();
+		if (saved != null && saved.mode == GData.gameMode && !saved.isDie) {
+			PlayerData.instance = saved;
+		} else {
+			PlayerData.instance = new PlayerData (GData.gameMode);
+		}
+		UIMgr.instance.showPanel ("gameMain");
+	}
+}
