@@ -240,7 +240,9 @@ public class Scene
 			}
 			break;
 		case "preview":
-			gameMain.bussinessBtn.GetComponent<Toggle> ().isOn = arg == "on";
+			if (gameMain.bussinessBtn.activeInHierarchy) {
+				gameMain.bussinessBtn.GetComponent<Toggle> ().isOn = arg == "on";
+			}
 			break;
 		case "genius":
 			gameMain.showGeniusDes (gameMain.geniusTxtAry [number (w)]);

@@ -314,7 +314,7 @@ namespace UnityEngine
 	/// </summary>
 	public static class Host
 	{
-		public const float frameTime = 0.1f;
+		public const int framesPerSecond = 10;
 
 		internal class Call
 		{
@@ -349,7 +349,7 @@ namespace UnityEngine
 		public static void frame ()
 		{
 			frames++;
-			Time.time = frames * frameTime;
+			Time.time = (float)frames / framesPerSecond;
 			List<MonoBehaviour> all = behaviours ();
 			foreach (MonoBehaviour mb in all) {
 				if (!mb.started && !mb.destroyed && mb.gameObject.activeInHierarchy) {
@@ -379,7 +379,7 @@ namespace UnityEngine
 		/// <summary>Runs the frames of the given seconds.</summary>
 		public static void run (float seconds)
 		{
-			for (float t = 0; t < seconds - 0.001f; t += frameTime) {
+			for (int i = Mathf.RoundToInt (seconds * framesPerSecond); i > 0; i--) {
 				frame ();
 			}
 		}
