@@ -55,7 +55,15 @@ public class AchievementMgr : MonoBehaviour {
 	
     public void login(bool isForceLogin = false)
     {
-        
+        Social.localUser.Authenticate (success => {
+            if (success) {
+                isLogin = true;
+                syncToCloud ();
+                if (loginSuccess != null) {
+                    loginSuccess ();
+                }
+            }
+        });
     }
 	
 	public bool getIsLogin()
@@ -103,9 +111,9 @@ public class AchievementMgr : MonoBehaviour {
 	
 	public void reportScore(string leaderboardID, long score)
 	{
-		Social.ReportScore(score, "YOUR_LEADERBOARD_ID", success =>
+		Social.ReportScore(score, leaderboardID, success =>
 		{
-			Debug.Log("YOUR_LEADERBOARD_ID submit: " + success);     
+			Debug.Log(leaderboardID + " submit: " + success);     
 		});
 	}
 	
@@ -177,6 +185,13 @@ public class AchievementMgr : MonoBehaviour {
 		int num = lastCurCount * 100 / target;
 		gs_id = (string)hash_node["gs_id"];
 		hash_node["gs_diff"] = 1;
+
+		Social.ReportProgress (gs_id, num, success => {
+			if(success)
+			{
+				hash_node["gs_diff"] = 0;
+			}
+		});
 	}
 	
 	public void loadAllAchi()
@@ -289,7 +304,7 @@ public class AchievementMgr : MonoBehaviour {
 	
 	private void initAchiData()
 	{
-		Hashtable ijson = new Hashtable();
+		Hashtable ijson = Resources.Load<TextAsset>(ACHI_INFO).text.hashtableFromJson();
 
 		if(ijson == null || ijson.Count <= 0)
 			this.achiData = new Hashtable();

@@ -127,6 +127,7 @@ public class IAPDialog : MonoBehaviour, IStoreListener {
 
 	void paySuccess () {
 		hideLoading ();
+		GData.hasIAP = true;
 		GData.addMoney (float.Parse (iapDc[purchaseID]["value"]));
 		fsTxt.text = GData.fixMoney;
 	}
@@ -269,6 +270,7 @@ public class IAPDialog : MonoBehaviour, IStoreListener {
 
 	private void purchaseSuccess (string id) {
 		hideLoading ();
+		GData.hasIAP = true;
 
 		GData.addMoney (float.Parse (iapDc[id]["value"]));
 		fsTxt.text = GData.fixMoney;

@@ -303,6 +303,12 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
 		animator.CrossFade ("FadeInOut", 0);
 		SoundMgr.instance.bgm.DOFade (0.5f, 0.5f);
 		SoundMgr.instance.playEft ("sfx/btn");
+		if (!pd.nextDay ()) {
+			Invoke ("delayToDie", 3);
+			return;
+		}
+		updatePlayerState ();
+		refreshStore ();
 	}
 
 	public void eatFood()
