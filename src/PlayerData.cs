@@ -112,28 +112,26 @@ public class PlayerData
 
 	public bool eatFood ()
 	{
-		if (!inv.consume (6, 1)) {
-			return false;
-		}
-		hp = Mathf.Min (100, hp + 20);
-		return true;
+		return use (6, ref hp, 20);
 	}
 
 	public bool drinkWater ()
 	{
-		if (!inv.consume (7, 1)) {
-			return false;
-		}
-		water = Mathf.Min (100, water + 30);
-		return true;
+		return use (7, ref water, 30);
 	}
 
 	public bool calmDown ()
 	{
-		if (!inv.consume (11, 1)) {
+		return use (11, ref mind, 30);
+	}
+
+	// One card for a stat, up to 100.
+	bool use (int card, ref int stat, int add)
+	{
+		if (!inv.consume (card, 1)) {
 			return false;
 		}
-		mind = Mathf.Min (100, mind + 30);
+		stat = Mathf.Min (100, stat + add);
 		return true;
 	}
 

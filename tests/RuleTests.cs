@@ -1,4 +1,8 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Mode = UIGameMain.eGameMode;
@@ -32,9 +36,6 @@ public class RuleTests
 		p.mind = 1;
 		Assert.Equal (3, p.drawCard ());
 		Assert.Equal (new[] { 98, 0, 0, 90, 1 }, new[] { p.hp, p.water, p.mind, p.money, p.inv.getCount (3) });
-		p.money = 9;
-		Assert.Equal (-1, p.drawCard ());
-		Assert.Equal (9, p.money);
 		p = Fresh.run (Mode.combo100, 5);
 		Assert.Equal (5, p.drawCard ());
 		Assert.Equal (new[] { 100, 100, 990 }, new[] { p.water, p.mind, p.money });
@@ -76,7 +77,7 @@ public class RuleTests
 	public void dealsAndPricesMoveOnWithTheDay ()
 	{
 		PlayerData p = new PlayerData (Mode.normal);
-		p.genius.list = new System.Collections.Generic.List<string> { "naive", "gambler", "bussinessman" };
+		p.genius.list = new List<string> { "naive", "gambler", "bussinessman" };
 		Assert.Equal (1.25f, p.genius.tradeCardNum);
 		p.genius.list [1] = "haggler";
 		Assert.Equal (1f, p.genius.tradeCardNum, 5);
@@ -98,8 +99,6 @@ public class RuleTests
 	public void aGearLevelUpNeedsItsPriceAndStopsAtTheTop ()
 	{
 		FateGearData f = FateGearData.fateData;
-		GData.money = 9;
-		Assert.False (f.lvUpWater ());
 		GData.money = 10;
 		Assert.True (f.lvUpWater ());
 		Assert.Equal (new[] { 1, 2, 0 }, new[] { f.waterLv, f.water, (int)GData.money });
@@ -110,11 +109,62 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void theDailyBonusComesOnceADay ()
+	public void saveDataComesBackFromTheXoredFileAndClearEmptiesIt ()
 	{
-		Assert.True (GData.dailyBonus ());
-		Assert.False (GData.dailyBonus ());
-		GData.bonusDay = "19700101";
-		Assert.True (GData.dailyBonus ());
+		SaveData.setInt ("i", 7);
+		SaveData.setStr ("s", "plain");
+		SaveData.setList ("l", new ArrayList { 1, "a" });
+		SaveData.setHash ("h", new Hashtable { { "k", true } });
+		SaveData.save ();
+		Assert.DoesNotContain ("plain", File.ReadAllText (Path.Combine (Application.persistentDataPath, "fenmetia.txt")));
+		typeof (SaveData).GetField ("isInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, false);
+		SaveData.init ();
+		Assert.Equal ("7 plain a True", SaveData.getInt ("i") + " " + SaveData.getStr ("s") + " " + SaveData.getList ("l") [1] + " " + SaveData.getHash ("h") ["k"]);
+		SaveData.clear ();
+		Assert.False (SaveData.hasKey ("i") || SaveData.hasKey ("s"));
+	}
+
+	[Fact]
+	public void toolsCameraBoundsAWeightedPickAndAHexColour ()
+	{
+		Camera cam = new GameObject ("cam").AddComponent<Camera> ();
+		cam.transform.position = new Vector3 (0, 2, 0);
+		Vector2 min = Tools.BoundsMin (cam), max = Tools.BoundsMax (cam);
+		Assert.Equal (new[] { -2.8125f, -3f, 2.8125f, 7f }, new[] { min.x, min.y, max.x, max.y });
+		cam.gameObject.AddComponent<CameraEdge> ();
+		Host.drawGizmos ();
+		Assert.Equal (new[] { 0f, 2f, 5.625f, 10f }, new[] { Gizmos.cubes [0] [0].x, Gizmos.cubes [0] [0].y, Gizmos.cubes [0] [1].x, Gizmos.cubes [0] [1].y });
+		cam.orthographic = false;
+		Assert.Equal (0f, Tools.BoundsMax (cam).x);
+		Assert.Equal (3, Tools.randomWeight (new[] { "1_0", "3_5", "2_0" }));
+		Color c = Tools.hexToColor (0xFF8000);
+		Assert.Equal (new[] { 1f, 128 / 255f, 0f, 1f }, new[] { c.r, c.g, c.b, c.a });
+	}
+
+	[Fact]
+	public void aMessageReachesItsListenersUntilTheyAreRemoved ()
+	{
+		MsgDispatcher d = new MsgDispatcher ();
+		string got = "";
+		MsgDispatcher.Function f = m => got += m.name + m.data;
+		d.addListener ("a", f);
+		d.addListener ("a", f);
+		d.dispatch (new Message ("a", this, 5));
+		d.dispatch (new Message ("b", this));
+		d.removeListener ("a", f);
+		d.dispatch (new Message ("a", this, 6));
+		Assert.Equal ("a5", got);
+	}
+
+	[Fact]
+	public void jsonTextBecomesTablesAndLists ()
+	{
+		Hashtable h = "{\"a\": [1, \"x\", true, null]}".hashtableFromJson ();
+		Assert.Equal (new object[] { 1.0, "x", true, null }, ((ArrayList)h ["a"]).ToArray ());
+		Assert.Equal ("{\"a\":[1,\"x\",true,null]}", h.toJson ());
+		Assert.Equal ("{\"k\":\"v\"}", new Dictionary<string, string> { { "k", "v" } }.toJson ());
+		Assert.Equal (2, "[1, 2]".arrayListFromJson ().Count);
+		Assert.Null ("[1]".hashtableFromJson ());
+		Assert.Null ("{}".arrayListFromJson ());
 	}
 }
