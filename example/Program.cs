@@ -16,7 +16,14 @@ public static class Program
 			if (line.Trim () == "quit") {
 				break;
 			}
-			if (!scene.command (line)) {
+			bool known = false;
+			try {
+				known = scene.command (line);
+			} catch (Exception e) {
+				// As in the engine, an exception in a handler is logged and the game goes on.
+				Debug.LogError (e.Message);
+			}
+			if (!known) {
 				Console.WriteLine ("commands:\n" + Scene.commands);
 				continue;
 			}

@@ -98,7 +98,7 @@ public class Scene
 		g.actDrink = button ("actDrink", t, g.drinkWater).gameObject;
 		g.actMedic = button ("actMedic", t, g.treatment).gameObject;
 		g.actCalm = button ("actCalm", t, g.calmDown).gameObject;
-		g.actTrade = button ("actTrade", t).gameObject;
+		g.actTrade = button ("actTrade", t, () => g.showObj (s.storeObj)).gameObject;
 		g.actNextDay = button ("actNextDay", t, g.nextDay).gameObject;
 		g.bussinessBtn = node ("bussinessBtn", t);
 		g.bussinessBtn.AddComponent<Toggle> ().onValueChanged.AddListener (g.onToggleValueChanged);
@@ -166,8 +166,9 @@ public class Scene
 
 	static void click (Transform button)
 	{
-		if (button != null && button.gameObject.activeInHierarchy) {
-			button.GetComponent<Button> ().onClick.Invoke ();
+		Button b = button.GetComponent<Button> ();
+		if (b.gameObject.activeInHierarchy && b.interactable) {
+			b.onClick.Invoke ();
 		}
 	}
 
@@ -227,7 +228,7 @@ public class Scene
 			click (gameMain.actNextDay.transform);
 			break;
 		case "store":
-			gameMain.showObj (storeObj);
+			click (gameMain.actTrade.transform);
 			break;
 		case "trade":
 			click (gameMain.cardObjs [number (w)].transform.FindChild ("buyBtn2 (1)"));
