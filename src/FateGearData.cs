@@ -65,8 +65,9 @@ public class FateGearData
 			return false;
 		}
 		lv++;
+		// addMoney saves the levels with the fate sand.
+		SaveData.setList ("fateGear", new ArrayList { SSRLv, earnMoneyLv, foodLv, waterLv, medicLv, dailyBonusLv });
 		GData.addMoney (-moneyAry [lv]);
-		save ();
 		return true;
 	}
 
@@ -81,11 +82,5 @@ public class FateGearData
 			medicLv = Convert.ToInt32 (l [4]);
 			dailyBonusLv = Convert.ToInt32 (l [5]);
 		}
-	}
-
-	void save ()
-	{
-		SaveData.setList ("fateGear", new ArrayList { SSRLv, earnMoneyLv, foodLv, waterLv, medicLv, dailyBonusLv });
-		SaveData.save ();
 	}
 }

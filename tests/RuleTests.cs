@@ -102,6 +102,7 @@ public class RuleTests
 		GData.money = 10;
 		Assert.True (f.lvUpWater ());
 		Assert.Equal (new[] { 1, 2, 0 }, new[] { f.waterLv, f.water, (int)GData.money });
+		Assert.Equal (1, System.Convert.ToInt32 (SaveData.getList ("fateGear") [3]));
 		f.dailyBonusLv = 5;
 		GData.money = 1000;
 		Assert.False (f.lvUpDaily ());
