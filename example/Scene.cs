@@ -16,7 +16,7 @@ public class Scene
 	public GameObject storeObj, sellObj;
 	public Transform alertLayer;
 
-	public const string commands = "title: start normal|trade|survive|combo100, gear, achievements, leaderboard, moregames, lang English|Chinese\n" +
+	public const string commands = "title: start normal|trade|survive|combo100, gear, achievements, leaderboard, moregames, lang English|Chinese, sound\n" +
 		"play: draw, eat, drink, calm, treat, next, store, trade N, sell, sell N, preview on|off, genius N, close\n" +
 		"fate gear: gear ssr|earnMoney|food|water|medic|daily, lvup, free, iap; IAP dialog: buy item1..item6, hide\n" +
 		"anywhere: ok, wait S, pause, resume, quit";
@@ -76,6 +76,7 @@ public class Scene
 		Transform root = node ("UI", null, false).transform;
 		s.ui = root.gameObject.AddComponent<UIMgr> ();
 		s.title = add<UITitlePanel> ("titlePanel", root, false);
+		button ("soundBtn", s.title.transform, s.title.toggleSound);
 		GameObject gm = node ("gameMain", root, false);
 		s.gameMain = gm.AddComponent<UIGameMain> ();
 		s.gameMain.animator = gm.AddComponent<Animator> ();
@@ -209,6 +210,9 @@ public class Scene
 		case "lang":
 			GameObject.Find (arg).GetComponent<SetLanguage> ().ApplyLanguage ();
 			break;
+		case "sound":
+			click (title.transform.FindChild ("soundBtn"));
+			break;
 		case "draw":
 			click (gameMain.actDraw.transform);
 			break;
@@ -321,6 +325,9 @@ public class Scene
 			}
 		}
 		texts (alertLayer, lines);
+		if (SoundMgr.instance.isMute ()) {
+			lines.Add ("sound off");
+		}
 		if (gameMain.gameObject.activeSelf) {
 			lines.Add ("bars: hp " + gameMain.hpBar.value + ", water " + gameMain.waterBar.value + ", mind " + gameMain.mindBar.value);
 			GameObject[] acts = { gameMain.actDraw, gameMain.actEat, gameMain.actDrink, gameMain.actMedic, gameMain.actCalm, gameMain.actTrade, gameMain.actNextDay };

@@ -26,6 +26,14 @@ public class UITitlePanel : MonoBehaviour, I_UIPanel
 		UIMgr.instance.gameMain.alert (info);
 	}
 
+	// The sound button: off when it is on, on when it is off; the choice is saved.
+	public void toggleSound ()
+	{
+		GData.isMute = !SoundMgr.instance.isMute ();
+		SoundMgr.instance.mute (GData.isMute);
+		GData.save ();
+	}
+
 	// The saved run of this mode when it is alive, else a new run.
 	public void startGame (int mode)
 	{

@@ -14,14 +14,13 @@ public class JobTests : SceneTest
 	public void theStartShowsTheTitleWithTheSavedDataAndTheSound ()
 	{
 		GData.deadCount = 3;
-		GData.isMute = true;
 		GData.save ();
 		GData.deadCount = 0;
 		restart ();
 		Assert.Equal ("[titlePanel]", s.screen ());
 		Assert.Same (s.title, s.ui.curPanel);
 		Assert.Equal (3, GData.deadCount);
-		Assert.True (SoundMgr.instance.isMute () && SoundMgr.instance.bgm.isPlaying);
+		Assert.True (SoundMgr.instance.bgm.isPlaying);
 	}
 
 	[Theory]
@@ -260,10 +259,15 @@ public class JobTests : SceneTest
 		m.playSingleEft ("sfx/drink1");
 		AudioSource single = (AudioSource)((Hashtable)typeof (SoundMgr).GetField ("audioSourceHash", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue (m)) ["default"];
 		Assert.Equal ("sfx/drink1 0.4", single.clip.name + " " + single.volume.ToString (CultureInfo.InvariantCulture));
-		m.mute (true);
+		cmd ("sound");
 		Assert.True (m.isMute ());
-		m.mute (false);
-		Assert.False (m.isMute ());
+		restart ();
+		Assert.Equal ("[titlePanel]\nsound off", s.screen ());
+		GData.deadCount = 1;
+		cmd ("gear", "wait 30", "free", "close");
+		Assert.Equal ("[titlePanel]\ninfo: Fate sand +" + GData.money + "\nsound off", s.screen ());
+		cmd ("sound");
+		Assert.Equal ("[titlePanel]\ninfo: Fate sand +" + GData.money, s.screen ());
 	}
 
 	[Fact]
