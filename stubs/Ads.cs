@@ -1,6 +1,6 @@
-// Stand-ins for the ad SDKs (Vungle, Chartboost, AdMob): ad services, so nothing is shown. A
-// request to cache or load an ad succeeds on a later frame; showing one raises its start or
-// display event, then its completion and close events on a later frame; a banner keeps whether
+// Stand-ins for the ad SDKs (Vungle, Chartboost, AdMob): ad services, so nothing is shown, only
+// logged. A request to cache or load an ad succeeds on a later frame; showing one raises its start
+// or display event, then its completion and close events on a later frame; a banner keeps whether
 // it is shown.
 using System;
 using System.Collections.Generic;
@@ -121,6 +121,7 @@ namespace ChartboostSDK
 		{
 			interstitial = false;
 			shown = "interstitial";
+			Debug.Log ("Chartboost: interstitial shown");
 			Host.nextFrame (() => raise (didCloseInterstitial, l));
 		}
 
@@ -141,6 +142,7 @@ namespace ChartboostSDK
 		{
 			moreApps = false;
 			shown = "moreApps";
+			Debug.Log ("Chartboost: more-games page shown");
 		}
 
 		public static void cacheRewardedVideo (CBLocation l)
@@ -151,6 +153,7 @@ namespace ChartboostSDK
 		public static void showRewardedVideo (CBLocation l)
 		{
 			shown = "rewardedVideo";
+			Debug.Log ("Chartboost: rewarded video shown");
 			raise (didDisplayRewardedVideo, l);
 			Host.nextFrame (() => {
 				if (didCompleteRewardedVideo != null) {
@@ -218,12 +221,14 @@ namespace admob
 		public void showBannerRelative (AdSize size, int position, int marginY, string instanceName)
 		{
 			bannerShown = true;
+			Debug.Log ("AdMob: banner shown");
 			Host.nextFrame (() => raise (bannerEventHandler, AdmobEvent.onAdLoaded));
 		}
 
 		public void removeBanner (string instanceName)
 		{
 			bannerShown = false;
+			Debug.Log ("AdMob: banner removed");
 		}
 
 		public void loadInterstitial ()
@@ -243,6 +248,7 @@ namespace admob
 		{
 			ready = false;
 			interstitialShown = true;
+			Debug.Log ("AdMob: interstitial shown");
 			Host.nextFrame (() => raise (interstitialEventHandler, AdmobEvent.onAdClosed));
 		}
 
