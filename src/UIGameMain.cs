@@ -477,51 +477,47 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
 
 			Button btn = cardSellObjs [i].transform.FindChild ("buyBtn2 (1)").GetComponent<Button> ();
 
-			if (pd.inv.hasCard (cardID1,1)) {
-				btn.gameObject.SetActive (true);
-				btn.onClick.RemoveAllListeners ();
-				Text label = cardSellObjs [i].transform.FindChild ("card1/count").GetComponent<Text> ();
-				label.text = "(" + pd.inv.getCount (cardID1) + ")";
-				btn.onClick.AddListener (delegate {
-					SoundMgr.instance.playEft ("sfx/btn");
-					// consume is checked again at click time because the count may have dropped
-					// since the button was shown.
-					if (pd.inv.consume (cardID1, 1)) {
-						pd.money += price;
-						updatePlayerState ();
-						string str = I2.Loc.LocalizationManager.GetTermTranslation ("soldout");
-						showTip(string.Format(str, CardData.getInfo(cardID1, true), price));
+			// The listener is bound even while the button is hidden, as a trade may show it later.
+			btn.gameObject.SetActive (pd.inv.hasCard (cardID1,1));
+			btn.onClick.RemoveAllListeners ();
+			Text label = cardSellObjs [i].transform.FindChild ("card1/count").GetComponent<Text> ();
+			label.text = "(" + pd.inv.getCount (cardID1) + ")";
+			btn.onClick.AddListener (delegate {
+				SoundMgr.instance.playEft ("sfx/btn");
+				// consume is checked again at click time because the count may have dropped
+				// since the button was shown.
+				if (pd.inv.consume (cardID1, 1)) {
+					pd.money += price;
+					updatePlayerState ();
+					string str = I2.Loc.LocalizationManager.GetTermTranslation ("soldout");
+					showTip(string.Format(str, CardData.getInfo(cardID1, true), price));
 
-						int ii = -1;
-						if (cardID1 == 6) {
-							ii = 0;
-						} else if (cardID1 == 7) {
-							ii = 1;
-						} else if (cardID1 == 8) {
-							ii = 2;
-						} else if (cardID1 == 9) {
-							ii = 3;
-						} else if (cardID1 == 10) {
-							ii = 4;
-						} else if (cardID1 == 11) {
-							ii = 5;
-						}
-						if (ii != -1) {
-							cardSellObjs [ii].transform.FindChild ("card1/count").GetComponent<Text> ().text = "(" + pd.inv.getCount (cardID1) + ")";
-						}
-
-						// The button is hidden once the last copy is sold.
-						if (!pd.inv.hasCard (cardID1,1)) {
-							btn.gameObject.SetActive (false);
-						}
-					} else {
-						alert(I2.Loc.LocalizationManager.GetTermTranslation("tip_syserror"));
+					int ii = -1;
+					if (cardID1 == 6) {
+						ii = 0;
+					} else if (cardID1 == 7) {
+						ii = 1;
+					} else if (cardID1 == 8) {
+						ii = 2;
+					} else if (cardID1 == 9) {
+						ii = 3;
+					} else if (cardID1 == 10) {
+						ii = 4;
+					} else if (cardID1 == 11) {
+						ii = 5;
 					}
-				});
-			} else {
-				btn.gameObject.SetActive (false);
-				cardSellObjs [i].transform.FindChild ("card1/count").GetComponent<Text> ().text = "(0)";
-			}
+					if (ii != -1) {
+						cardSellObjs [ii].transform.FindChild ("card1/count").GetComponent<Text> ().text = "(" + pd.inv.getCount (cardID1) + ")";
+					}
+
+					// The button is hidden once the last copy is sold.
+					if (!pd.inv.hasCard (cardID1,1)) {
+						btn.gameObject.SetActive (false);
+					}
+				} else {
+					alert(I2.Loc.LocalizationManager.GetTermTranslation("tip_syserror"));
+				}
+			});
 			i++;
 		}
 

@@ -150,13 +150,16 @@ public class JobTests : SceneTest
 	[Fact]
 	public void aDealGivesItsCardOrNamesTheMissingGoods ()
 	{
-		cmd ("start trade", "store");
+		cmd ("start trade", "sell", "store");
 		var deal = pd.tradeSys.todayDealCardDc.First ();
 		int[] pay = deal.Value.Split ('_').Select (int.Parse).ToArray ();
 		pd.inv.counts [pay [0]] = pay [1];
 		cmd ("trade 1");
 		Assert.Equal (new[] { 1, 0 }, new[] { pd.inv.getCount (deal.Key), pd.inv.getCount (pay [0]) });
 		Assert.Equal ("Traded for " + CardData.getInfo (deal.Key, true), s.gameMain.tipsTxt.text);
+		// The sell view was opened before the trade: the card it gave sells at today's price.
+		cmd ("sell " + (deal.Key - 5));
+		Assert.Equal (new[] { 100 + pd.tradeSys.getPrice () [deal.Key], 0 }, new[] { pd.money, pd.inv.getCount (deal.Key) });
 		cmd ("trade 1");
 		Assert.Equal ("Not enough " + CardData.getInfo (pay [0], true), alert ());
 	}
