@@ -300,5 +300,6 @@ public class IAPDialog : MonoBehaviour, IStoreListener {
 
 	private void hideLoading () {
 		waitObj.SetActive (false);
+		waitObj.transform.GetChild (0).GetComponent<Text> ().DOKill ();
 	}
 }

@@ -49,7 +49,8 @@ public class MsgDispatcher
 	public void dispatch (Message msg)
 	{
 		if (listers [msg.name] != null) {
-			ArrayList eventLister = listers [msg.name] as ArrayList;
+			// A copy, so that a listener may remove itself while the event is dispatched.
+			ArrayList eventLister = new ArrayList (listers [msg.name] as ArrayList);
 
 			for (int i = 0; i < eventLister.Count; i++) {
 				Function func = eventLister [i] as Function;

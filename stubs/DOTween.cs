@@ -78,5 +78,11 @@ namespace DG.Tweening
 			t.text = endValue;
 			return new Tweener (() => t.text = old);
 		}
+
+		// Tweens end at once here, so none is left to kill.
+		public static int DOKill (this Component c, bool complete = false)
+		{
+			return 0;
+		}
 	}
 }
