@@ -64,9 +64,7 @@ public class TotalTime : MonoBehaviour
 		} else {
 			totalTime = 0;
 		}
-		int tmpTime = ((int)(Time.realtimeSinceStartup - (float)pastTime));
-
-		totalTime += tmpTime;
+		totalTime += (int)(Time.realtimeSinceStartup - pastTime);
 		pastTime = (int)Time.realtimeSinceStartup;
 
 		ES2.Save<int> (totalTime, "ttime");
@@ -87,14 +85,13 @@ public class TotalTime : MonoBehaviour
 
 	private string getTime (int valueSec, bool isShowSec = true)
 	{
-		int v = (int)valueSec;
-		int Days = (int)(v / (3600.0f));
-		int Minutes = (v % 3600) / 60;
-		int Seconds = (v % 60);
+		int Hours = (int)(valueSec / (3600.0f));
+		int Minutes = (valueSec % 3600) / 60;
+		int Seconds = (valueSec % 60);
 		if (isShowSec) {
-			return Days.ToString ("00") + ":" + Minutes.ToString ("00") + ":" + Seconds.ToString ("00");
+			return Hours.ToString ("00") + ":" + Minutes.ToString ("00") + ":" + Seconds.ToString ("00");
 		} else {
-			return Days.ToString ("00") + ":" + Minutes.ToString ("00");
+			return Hours.ToString ("00") + ":" + Minutes.ToString ("00");
 		}
 	}
 
