@@ -30,16 +30,16 @@ public class UIFateGear : MonoBehaviour {
 		this.Invoke ("dailyBonus", 1);
 
 		GData.isOpenFateGear = true;
-		updateView2 ();
+		updateSelectedGear ();
 
-		ADMgr.instance.dispatcher.addListener ("VIDEO_CACHED", showFreeBtn);
+		ADMgr.instance.dispatcher.addListener (ADMgr.VIDEO_CACHED, showFreeBtn);
 	}
 
 	void OnEnable () {
 		SoundMgr.instance.playEft ("sfx/gear", false,1,1);
 		SoundMgr.instance.bgm.DOFade (0.5f, 0.5f);
 
-		ADMgr.instance.dispatcher.addListener ("VIDEO_VIEWED", getBonus);
+		ADMgr.instance.dispatcher.addListener (ADMgr.VIDEO_VIEWED, getBonus);
 
 		if (!GData.newUser) {
 			ADMgr.instance.showBannerAD ();
@@ -47,7 +47,7 @@ public class UIFateGear : MonoBehaviour {
 	}
 
 	void OnDisable () {
-		ADMgr.instance.dispatcher.removeListener ("VIDEO_VIEWED", getBonus);
+		ADMgr.instance.dispatcher.removeListener (ADMgr.VIDEO_VIEWED, getBonus);
 
 		if (!GData.newUser) {
 			ADMgr.instance.hideBannerAD ();
@@ -78,15 +78,15 @@ public class UIFateGear : MonoBehaviour {
 
 		MsgCenter.instance.removeListener ("FATESAND_CHANGE", updateView);
 
-		ADMgr.instance.dispatcher.removeListener ("VIDEO_CACHED", showFreeBtn);
-		ADMgr.instance.dispatcher.removeListener ("VIDEO_VIEWED", getBonus);
+		ADMgr.instance.dispatcher.removeListener (ADMgr.VIDEO_CACHED, showFreeBtn);
+		ADMgr.instance.dispatcher.removeListener (ADMgr.VIDEO_VIEWED, getBonus);
 	}
 
 	private void updateView (Message msg = null) {
-		moneyTxt.text = GData.fixMoney + "";
+		moneyTxt.text = GData.fixMoney;
 	}
 
-	private void updateView2 () {
+	private void updateSelectedGear () {
 		if (selectToggle.name == "ssr") {
 			updateItem (fateData.SSRMoneyAry, fateData.SSRAry, fateData.SSRLv);
 			desTxt.text = LocalizationManager.GetTermTranslation ("des_gear1");
@@ -128,7 +128,7 @@ public class UIFateGear : MonoBehaviour {
 	public void onToggleSelected (Toggle toggle) {
 		if (toggle.isOn) {
 			selectToggle = toggle;
-			updateView2 ();
+			updateSelectedGear ();
 		}
 	}
 
@@ -180,7 +180,7 @@ public class UIFateGear : MonoBehaviour {
 			if (fateData.lvUpSSR ()) {
 				SoundMgr.instance.playEft ("sfx/lever", false,1,1);
 				pt.Play ();
-				updateView2 ();
+				updateSelectedGear ();
 				if (PlayerData.instance != null && !PlayerData.instance.isDie) {
 					PlayerData.instance.increaseCardWeight (5, fateData.ssr - fateData.SSRAry[fateData.SSRLv - 1]);
 				}
@@ -191,7 +191,7 @@ public class UIFateGear : MonoBehaviour {
 			if (fateData.lvUpEarn ()) {
 				SoundMgr.instance.playEft ("sfx/lever", false,1,1);
 				pt.Play ();
-				updateView2 ();
+				updateSelectedGear ();
 				return;
 			}
 		}
@@ -199,7 +199,7 @@ public class UIFateGear : MonoBehaviour {
 			if (fateData.lvUpFood ()) {
 				SoundMgr.instance.playEft ("sfx/lever", false,1,1);
 				pt.Play ();
-				updateView2 ();
+				updateSelectedGear ();
 				if (PlayerData.instance != null && !PlayerData.instance.isDie) {
 					PlayerData.instance.increaseCardWeight (6, fateData.food - fateData.foodAry[fateData.foodLv - 1]);
 				}
@@ -210,7 +210,7 @@ public class UIFateGear : MonoBehaviour {
 			if (fateData.lvUpWater ()) {
 				SoundMgr.instance.playEft ("sfx/lever", false,1,1);
 				pt.Play ();
-				updateView2 ();
+				updateSelectedGear ();
 				if (PlayerData.instance != null && !PlayerData.instance.isDie) {
 					PlayerData.instance.increaseCardWeight (7, fateData.water - fateData.waterAry[fateData.waterLv - 1]);
 				}
@@ -221,7 +221,7 @@ public class UIFateGear : MonoBehaviour {
 			if (fateData.lvUpMedic ()) {
 				SoundMgr.instance.playEft ("sfx/lever", false,1,1);
 				pt.Play ();
-				updateView2 ();
+				updateSelectedGear ();
 				if (PlayerData.instance != null && !PlayerData.instance.isDie) {
 					PlayerData.instance.increaseCardWeight (8, fateData.medic - fateData.medicAry[fateData.medicLv - 1]);
 					PlayerData.instance.increaseCardWeight (9, fateData.medic - fateData.medicAry[fateData.medicLv - 1]);
@@ -236,7 +236,7 @@ public class UIFateGear : MonoBehaviour {
 			if (fateData.lvUpDaily ()) {
 				SoundMgr.instance.playEft ("sfx/lever", false,1,1);
 				pt.Play ();
-				updateView2 ();
+				updateSelectedGear ();
 				return;
 			}
 		}
