@@ -203,13 +203,13 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
 		// A tween starts only when the value differs, so repeated refreshes do not restart a
 		// running bar animation.
 		if (hpBar.value != pd.hp) {
-			hpBar.DOValue ((float)pd.hp, 0.5f);
+			hpBar.DOValue (pd.hp, 0.5f);
 		}
 		if (waterBar.value != pd.water) {
-			waterBar.DOValue ((float)pd.water, 0.5f);
+			waterBar.DOValue (pd.water, 0.5f);
 		}
 		if (mindBar.value != pd.mind) {
-			mindBar.DOValue ((float)pd.mind, 0.5f);
+			mindBar.DOValue (pd.mind, 0.5f);
 		}
 		daysTxt.text = pd.days + "";
 		moneyTxt.text = pd.money + "";
@@ -460,7 +460,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
 		showObj (obj);
 
 		Dictionary<int, int> priceDc = pd.tradeSys.getPrice();
-		Dictionary<int, int> priceDc2 = pd.tradeSys.getTomorrowPrice();
+		Dictionary<int, int> tomorrowPriceDc = pd.tradeSys.getTomorrowPrice();
 
 		int i = 0;
 		// Sell slots are filled in the order of the price dictionary, while the card-id-to-slot
@@ -472,7 +472,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
 			int price = priceDc [cardID];
 			int cardID1 = cardID;
 			cardSellObjs [i].transform.FindChild ("card1/Text (1)").GetComponent<Text> ().text = I2.Loc.LocalizationManager.GetTermTranslation("price") + price;
-			cardSellObjs [i].transform.FindChild ("card1/tomorrow").GetComponent<Text> ().text = I2.Loc.LocalizationManager.GetTermTranslation("tomorrow_price") + priceDc2 [cardID];
+			cardSellObjs [i].transform.FindChild ("card1/tomorrow").GetComponent<Text> ().text = I2.Loc.LocalizationManager.GetTermTranslation("tomorrow_price") + tomorrowPriceDc [cardID];
 			cardSellObjs [i].transform.FindChild ("card1/tomorrow").gameObject.SetActive (false);
 
 			Button btn = cardSellObjs [i].transform.FindChild ("buyBtn2 (1)").GetComponent<Button> ();
@@ -632,7 +632,7 @@ public class UIGameMain : MonoBehaviour, I_UIPanel
 
 	public void alert(string info, UnityEngine.Events.UnityAction act = null)
 	{
-		GameObject alertObj = GameObject.Instantiate (alertPrb) as GameObject;
+		GameObject alertObj = GameObject.Instantiate (alertPrb);
 		alertObj.transform.SetParent (alertLayer);
 		alertObj.transform.localScale = Vector3.one;
 		alertObj.transform.localPosition = Vector3.zero;
