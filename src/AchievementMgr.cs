@@ -204,13 +204,11 @@ public class AchievementMgr : MonoBehaviour {
 	{
 		Debug.Log("sync all of different to cloud.");
 		
-		string keyValue = "";
 		Hashtable node;
 		int gs_diff;
 		int gc_diff;
 		foreach(string key in achiData.Keys)
 		{
-			keyValue = key;	
 			node = achiData[key] as Hashtable;	
 			gs_diff = int.Parse(node["gs_diff"].ToString());
 			gc_diff = int.Parse(node["gc_diff"].ToString());
@@ -218,8 +216,8 @@ public class AchievementMgr : MonoBehaviour {
 			// twice.
 			if(gs_diff == 1)
 			{
-				Debug.Log("key" + keyValue);
-				reportProgess(keyValue, int.Parse(node["cur"].ToString()), false);
+				Debug.Log("key" + key);
+				reportProgess(key, int.Parse(node["cur"].ToString()), false);
 			}
 		}
 	}
