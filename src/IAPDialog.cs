@@ -281,9 +281,9 @@ public class IAPDialog : MonoBehaviour, IStoreListener {
 		purchaseID = id;
 
 		showLoading ();
-		int hash = int.Parse (iapDc[id]["iapppay"]);
-		float cash = float.Parse (iapDc[id]["cn"]);
-		iapppay.buy (hash, cash, "命运之沙 " + iapDc[id]["value"], "dcl");
+		int pID = int.Parse (iapDc[id]["iapppay"]);
+		float price = float.Parse (iapDc[id]["cn"]);
+		iapppay.buy (pID, price, "命运之沙 " + iapDc[id]["value"], "dcl");
 		SoundMgr.instance.playEft ("sfx/btn", false,1,1);
 	}
 
