@@ -32,11 +32,10 @@ public class Tools {
 		int[] ids = new int[elements.Length];
 		int[] weight = new int[elements.Length];
 		for (int i = 0; i < elements.Length; i++) {
-			string tmpMonster = elements [i];
-			string[] monsterItem = tmpMonster.Split (new char[ 1 ]{ '_' });
-			ids [i] = int.Parse (monsterItem [0]);
-			weight [i] = int.Parse (monsterItem [1]);
-			total += int.Parse (monsterItem [1]);
+			string[] idWeight = elements [i].Split (new char[ 1 ]{ '_' });
+			ids [i] = int.Parse (idWeight [0]);
+			weight [i] = int.Parse (idWeight [1]);
+			total += int.Parse (idWeight [1]);
 		}
 
 		int radomNum = Random.Range (1, total + 1);
