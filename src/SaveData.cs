@@ -152,8 +152,8 @@ public class SaveData
 			byte[] xorWorld = valueHash ["zzxxcc"] as byte[];
 			byte[] data = new byte[bytes.Length];
 			for (int i = 0; i < bytes.Length; i++) {
-				int length = i % (8);
-				data [i] = (byte)(bytes [i] ^ xorWorld [length]);
+				int keyIndex = i % (8);
+				data [i] = (byte)(bytes [i] ^ xorWorld [keyIndex]);
 			}
 			return data;
 		}
