@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using Mode = UIGameMain.eGameMode;
 
-// The rules of the game's own classes that the jobs rest on.
+// The rules of the game's own classes that play rests on.
 public class RuleTests
 {
 	public RuleTests ()
